@@ -1,0 +1,9 @@
+public enum AchievementType {
+    GameCount,    
+    DeathCount,    
+    DeathBetween,    
+    CollectAtoms,    
+    CollectSpecialAtoms,    
+    Score,
+    Start
+}

@@ -1,0 +1,8 @@
+public enum ActiveScreen {
+    Menu,
+    Upgrades,
+    Options,
+    Game,
+    Death,
+    Goals
+}

@@ -1,0 +1,9 @@
+public enum EasingType {
+    Step,
+    Linear,
+    Sine,
+    Quadratic,
+    Cubic,
+    Quartic,
+    Quintic
+}

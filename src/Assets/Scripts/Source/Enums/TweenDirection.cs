@@ -1,0 +1,3 @@
+public enum TweenDirection {
+    Left, Right, Up, Down
+}
