@@ -120,6 +120,7 @@ public class InterfaceManager : MonoBehaviour {
     }
 
     public void ShowGamecenter(){
+        Social.ShowLeaderboardUI();
     }
 
     public void ToggleMusic(){

@@ -98,6 +98,12 @@ public class Game : MonoBehaviour {
         _AchievementManager.AchievementUnlocked += (object sender, AchievementEventArg e) => {
             UnlockAchievement(e.Data);
         };
+        _ActiveAchievements = LoadActiveAchievements() ?? new List<Achievement>(3);
+        while ( _ActiveAchievements.Count < 3 ) {
+            _ActiveAchievements.Add( _AchievementManager.RandomAchievement( _ActiveAchievements.ToArray() ) );
+        }
+        SaveActiveAchievements();
+        UpdateGoals();
         AtomCount = 0;
         metersTraveled = 0;
     }
@@ -191,6 +197,7 @@ public class Game : MonoBehaviour {
         
         StoreBestMeters(metersTraveled);
         StoreBestAtoms(AtomCount);
+        ReportScore(metersTraveled, LEADERBOARD_ID);
         DisplayGameStats();
 
         Chartboost.showInterstitial( "None" );
@@ -272,8 +279,10 @@ public class Game : MonoBehaviour {
                 StartCoroutine( AchievmentAnimation( _ARect, goHere, from ) );
                 
                 _Bank.Deposit( data.reward );
+                _ActiveAchievements[a] = _AchievementManager.RandomAchievement( _ActiveAchievements.ToArray() );
                 SaveActiveAchievements();
                 _AchievementManager.SaveAchievements();
+                UpdateGoals();
             }
         }
     }
