@@ -36,6 +36,7 @@ namespace UnityEngine {
         public static Object FindObjectOfType(Type type) => GameObject.all.Where(g => g.activeInHierarchy)
             .SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled));
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static T[] FindObjectsOfType<T>() where T : Object => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
     }
 
     public class GameObject : Object {
@@ -121,6 +122,9 @@ namespace UnityEngine {
             else rotation = Quaternion.Euler(x, y, z) * rotation;
         }
         public Transform FindChild(string childName) => children.FirstOrDefault(c => c.gameObject.name == childName);
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
+        public int GetSiblingIndex() => parent == null ? 0 : parent.children.IndexOf(this);
 
         static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
     }
