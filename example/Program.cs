@@ -135,6 +135,7 @@ public static class MajorTomScene {
     static void Show() {
         Console.WriteLine("screen: " + string.Join(", ", Object.FindObjectOfType<InterfaceManager>().tweenGroups.Where(g => g._OnScreen).Select(g => g.name)));
         foreach (Text t in Object.FindObjectsOfType<Text>()) Console.WriteLine("  " + t.gameObject.name + ": " + t.text);
+        foreach (Image i in Object.FindObjectsOfType<Image>().Where(i => i.sprite != null)) Console.WriteLine("  " + i.gameObject.name + ": sprite " + i.sprite.name);
         foreach (AudioSource a in Object.FindObjectsOfType<AudioSource>())
             Console.WriteLine(F("  sound {0}: volume {1:F1}, {2}, {3} one-shots", a.gameObject.name, a.volume, a.isPlaying ? "playing" : "not playing", a.oneShots.Count));
         Transform player = GameObject.Find("_Major_Tom").transform, planets = GameObject.Find("_Planet Holder").transform;
@@ -143,6 +144,11 @@ public static class MajorTomScene {
             Console.WriteLine("  animation " + a.gameObject.name + ": " + a.GetCurrentAnimatorStateInfo(0).name);
         for (int i = 0; i < planets.childCount; i++) Console.WriteLine(F("  planet {0} at {1}, size {2:F2}", i, planets.GetChild(i).position, planets.GetChild(i).localScale.x));
         foreach (FireBall f in Object.FindObjectsOfType<FireBall>()) Console.WriteLine(F("  fireball at {0}", f.transform.position));
+        foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b is ScaleToScreenSize || b is UIRotator || b is UIThrobber)) {
+            Vector3 right = b.transform.rotation * Vector3.right;
+            Console.WriteLine(F("  {0}: angle {1:F1}, scale {2}, alpha {3:F2}", b.gameObject.name, Mathf.Atan2(right.y, right.x) * Mathf.Rad2Deg,
+                b.transform.localScale, b.GetComponent<SpriteRenderer>()?.color.a ?? 1));
+        }
         Camera camera = Camera.main;
         Console.WriteLine(F("  camera at {0}, size {1:F2}", camera.transform.position, camera.orthographicSize));
     }
