@@ -13,8 +13,6 @@ using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 public static class MajorTomScene {
-    static Transform canvas;
-
     public static void Main(string[] args) {
         Build(args.Length > 0 ? int.Parse(args[0]) : (int?)null);
         string line;
@@ -44,12 +42,13 @@ public static class MajorTomScene {
         new GameObject("_Planet Holder");
         new GameObject("_Atom Holder");
 
-        canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
+        Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
         string[] screens = { "Menu", "Upgrades", "Options", "Game", "Death", "Goals" };
         TweenGroup[] groups = screens.Select((s, i) => new TweenGroup { name = s, tweens = new[] { new TweenItem {
             transform = Ui<RectTransform>(s + "_Screen", canvas, 640, 360, 1280, 720), direction = i == 0 ? TweenDirection.Left : TweenDirection.Right,
             ease = Ease.OutQuad, speed = 0.4f } } }).ToArray();
-        Transform menu = groups[0].tweens[0].transform, upgrades = groups[1].tweens[0].transform, game = groups[3].tweens[0].transform;
+        Transform menu = groups[0].tweens[0].transform, upgrades = groups[1].tweens[0].transform, game = groups[3].tweens[0].transform,
+            death = groups[4].tweens[0].transform, goals = groups[5].tweens[0].transform;
         Ui<Image>("Menu_Background", menu, 640, 360, 1280, 720);
         Ui<UIRotator>("Menu_Planet", menu, 640, 420, 300, 300);
         Ui<UIThrobber>("Play_Button", menu, 640, 160, 300, 100);
@@ -63,10 +62,11 @@ public static class MajorTomScene {
         Ui<Image>("Atoms_Counter_Img", game, 60, 660, 60, 60);
         Text meters = Ui<Text>("MetersText", game, 1100, 660, 200, 60), atoms = Ui<Text>("AtomsText", game, 160, 660, 200, 60);
         string[] stats = { "Best_Meters_Text", "Best_Atoms_Text", "Final_Meters_Text", "Final_Atoms_Text", "Bank_Text" };
-        for (int i = 0; i < stats.Length; i++) Ui<Text>(stats[i], groups[4].tweens[0].transform, 640, 600 - 100 * i, 600, 60);
-        for (int i = 1; i <= 3; i++) Ui<Text>("Goal_Description_" + i, groups[5].tweens[0].transform, 640, 600 - 150 * i, 900, 60);
-        Ui<CanvasGroup>("Achievement_Image", canvas, 640, 650, 600, 80).alpha = 0;
-        Ui<Text>("_Achievement_Data_Text", GameObject.Find("Achievement_Image").transform, 640, 650, 580, 60);
+        for (int i = 0; i < stats.Length; i++) Ui<Text>(stats[i], death, 640, 600 - 100 * i, 600, 60);
+        for (int i = 1; i <= 3; i++) Ui<Text>("Goal_Description_" + i, goals, 640, 600 - 150 * i, 900, 60);
+        CanvasGroup banner = Ui<CanvasGroup>("Achievement_Image", canvas, 640, 650, 600, 80);
+        banner.alpha = 0;
+        Ui<Text>("_Achievement_Data_Text", banner.transform, 640, 650, 580, 60);
 
         new GameObject("_Interface Manager", typeof(InterfaceManager)).GetComponent<InterfaceManager>().tweenGroups = groups;
 

@@ -221,6 +221,5 @@ namespace UnityEngine {
     public class Collision2D {
         public Collider2D collider;
         public Transform transform => collider.transform;
-        public GameObject gameObject => collider.gameObject;
     }
 }
