@@ -197,10 +197,11 @@ public class GameTests {
         Assert.Equal((1, 2, "3,000"), (PlayerPrefs.GetInt("_JumpLevel"), PlayerPrefs.GetInt("_MagnetLevel"), Text("AtomBankText")));
 
         PlayerPrefs.SetInt("_BankBalance", 50000);
-        PlayerPrefs.SetInt("_JumpLevel", 3);
+        foreach (string level in new[] { "_JumpLevel", "_MagnetLevel", "_AtomMultiplier" }) PlayerPrefs.SetInt(level, 3);
         MajorTomScene.Build(1);
-        Do("click InterfaceManager.UpgradeJump", "click InterfaceManager.SelectUpgrades");
-        Assert.Equal((3, "50,000", "MAX"), (PlayerPrefs.GetInt("_JumpLevel"), Text("AtomBankText"), Text("Jump_Price_Text")));
+        Do("click InterfaceManager.UpgradeJump", "click InterfaceManager.UpgradeMagnet", "click InterfaceManager.UpgradeMultiplier", "click InterfaceManager.SelectUpgrades");
+        Assert.Equal((3, 3, 3, "50,000"), (PlayerPrefs.GetInt("_JumpLevel"), PlayerPrefs.GetInt("_MagnetLevel"), PlayerPrefs.GetInt("_AtomMultiplier"), Text("AtomBankText")));
+        Assert.Equal(("MAX", "MAX", "MAX"), (Text("Jump_Price_Text"), Text("Magnet_Price_Text"), Text("Multiplier_Price_Text")));
     }
 
     [Fact]
