@@ -29,12 +29,12 @@ namespace UnityEngine {
 
         // One frame: Awake and Start where pending, FixedUpdate, physics, Update, coroutines.
         public static void Step() {
-            MonoBehaviour[] pending = Behaviours(false).Where(b => !b.started).ToArray();
+            MonoBehaviour[] pending = Behaviours().Where(b => !b.started).ToArray();
             foreach (MonoBehaviour b in pending.Where(b => !b.awoken)) { b.awoken = true; Call(b, "Awake"); }
             foreach (MonoBehaviour b in pending.Where(b => b.isActiveAndEnabled)) { b.started = true; Call(b, "Start"); }
-            foreach (MonoBehaviour b in Behaviours(true)) Call(b, "FixedUpdate");
+            foreach (MonoBehaviour b in Behaviours().Where(b => b.started)) Call(b, "FixedUpdate");
             Physics2D.Simulate(Time.deltaTime);
-            foreach (MonoBehaviour b in Behaviours(true)) Call(b, "Update");
+            foreach (MonoBehaviour b in Behaviours().Where(b => b.started)) Call(b, "Update");
             foreach (Routine r in routines.ToArray()) {
                 if (r.owner == null || !r.owner.gameObject.activeInHierarchy) { routines.Remove(r); continue; }
                 object current = r.body.Current;
@@ -45,8 +45,7 @@ namespace UnityEngine {
             Time.frameCount++;
         }
 
-        static MonoBehaviour[] Behaviours(bool started) => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-            .OfType<MonoBehaviour>().Where(b => !started || b.started).ToArray();
+        static MonoBehaviour[] Behaviours() => GameObject.live.OfType<MonoBehaviour>().ToArray();
 
         // Unity finds a behaviour's messages by name.
         internal static void Call(Component target, string message, params object[] args) {
@@ -155,7 +154,7 @@ namespace UnityEngine {
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
         internal static void Simulate(float dt) {
-            Component[] live = GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToArray();
+            Component[] live = GameObject.live.ToArray();
             Collider2D[] colliders = live.OfType<Collider2D>().Where(c => c.enabled).ToArray();
             contacts.RemoveWhere(p => !colliders.Contains(p.Item1) || !colliders.Contains(p.Item2));
             foreach (Rigidbody2D body in live.OfType<Rigidbody2D>()) {

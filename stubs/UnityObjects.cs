@@ -33,15 +33,16 @@ namespace UnityEngine {
             GameObject.all.Remove(go);
         }
 
-        public static Object FindObjectOfType(Type type) => GameObject.all.Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled));
+        public static Object FindObjectOfType(Type type) => GameObject.live.FirstOrDefault(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled));
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T[] FindObjectsOfType<T>() where T : Object => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => GameObject.live.OfType<T>().ToArray();
     }
 
     public class GameObject : Object {
         internal static readonly List<GameObject> all = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
+        // The components of the active objects.
+        internal static IEnumerable<Component> live => all.Where(g => g.activeInHierarchy).SelectMany(g => g.components);
         public string tag = "Untagged";
         public bool activeSelf { get; private set; } = true;
         public Transform transform { get; }
