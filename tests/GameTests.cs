@@ -270,10 +270,24 @@ public class GameTests {
         Assert.Equal(new[] { "Die 3 times." }, unlocked);
         for (int i = 0; i < 3; i++) manager.RegisterEvent(AchievementType.DeathCount, new Achievement[0]);
         Assert.Single(unlocked);
+        manager.RegisterEvent(AchievementType.DeathCount, new Achievement[0], 8);
+        Assert.Equal(new[] { "Die 3 times.", "Die 10 times." }, unlocked);
 
         manager.SaveAchievements();
         AchievementsManager loaded = new AchievementsManager();
         loaded.LoadAchievements();
-        Assert.Equal(new[] { "Die 3 times." }, loaded.GetCompletedAchievements().Select(a => a.Message));
+        Assert.Equal(new[] { "Die 3 times.", "Die 10 times." }, loaded.GetCompletedAchievements().Select(a => a.Message));
+    }
+
+    [Fact]
+    public void AStoppedTimerCallsBackNoMore() {
+        MajorTomScene.Build(1);
+        int calls = 0;
+        Timer timer = new Timer(1, true, () => calls++);
+        Game.instance.StartCoroutine(timer.Start());
+        Do("wait 2.5");
+        timer.Stop();
+        Do("wait 2");
+        Assert.Equal(2, calls);
     }
 }

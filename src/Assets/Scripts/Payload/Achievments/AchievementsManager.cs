@@ -77,7 +77,7 @@ public class AchievementsManager
         {
             foreach (var achievement in ach.Value.Where(a => !a.isUnlocked))
             {
-                if (_achievementKeeper[type] == achievement.valueToUnlock)
+                if (_achievementKeeper[type] >= achievement.valueToUnlock)
                 {
                     achievement.isUnlocked = true;
                     RaiseAchievementUnlocked(achievement);

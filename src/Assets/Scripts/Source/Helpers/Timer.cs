@@ -25,7 +25,7 @@ public class Timer {
             if (!stop) {
 
                 yield return new WaitForSeconds(duration);
-                if (callback != null) {
+                if (callback != null && !stop) {
                     callback();
                 }
             }
