@@ -8,7 +8,7 @@ public class PlanetManager {
 	private int iterations = 12; // Max count of the trajectory
 	private int pathCap;
 	
-	private Constraints contraints;
+	private Constraints constraints;
 	
 	private List<Planet> _Planets = new List<Planet>();
 	private List<Atom> _Atoms = new List<Atom>();
@@ -30,20 +30,20 @@ public class PlanetManager {
 		sprites = _PlanetSprites;
 		atomPrefabs = _atoms;
 		
-		contraints.minScale = 1.45f;
-		contraints.maxScale = 3.6f;
+		constraints.minScale = 1.45f;
+		constraints.maxScale = 3.6f;
 		
-		contraints.maxDist = 12.5f;
-		contraints.minDist = 6f;
+		constraints.maxDist = 12.5f;
+		constraints.minDist = 6f;
 		
-		contraints.minSpeed = 70f;
-		contraints.maxSpeed = 160f;
+		constraints.minSpeed = 70f;
+		constraints.maxSpeed = 160f;
 		
-		contraints.minAngle = -25f;
-		contraints.maxAngle = -90f;
+		constraints.minAngle = -25f;
+		constraints.maxAngle = -90f;
 		
-		contraints.mincap = 2;
-		contraints.maxCap = 6;
+		constraints.minCap = 2;
+		constraints.maxCap = 6;
 
         _MagnetLevel = PlayerPrefs.GetInt("_MagnetLevel", 0);
 	}
@@ -110,7 +110,7 @@ public class PlanetManager {
 	}
 	
 	public void NewPlanet(){
-		pathCap = Random.Range(contraints.mincap, contraints.maxCap);
+		pathCap = Random.Range(constraints.minCap, constraints.maxCap);
 		_Planets.Add(CreatePlanet(1f));
 	}
 	
@@ -127,18 +127,18 @@ public class PlanetManager {
 		
 		float lastSize = prevPlanet.GetTransform().localScale.x;
 		
-		float srize = (contraints.minScale.SkewedRandomRange(contraints.maxScale, 0.5f)) / 2;
+		float size = (constraints.minScale.SkewedRandomRange(constraints.maxScale, 0.5f)) / 2;
 		
-		float tAngle = Random.Range(contraints.minAngle, contraints.maxAngle);
-		float tDist = Random.Range (contraints.minDist, contraints.maxDist);
+		float tAngle = Random.Range(constraints.minAngle, constraints.maxAngle);
+		float tDist = Random.Range (constraints.minDist, constraints.maxDist);
 		
-		float tSpeed = (Random.Range(contraints.minSpeed, contraints.maxSpeed));
+		float tSpeed = (Random.Range(constraints.minSpeed, constraints.maxSpeed));
 		Trajectory _t = new Trajectory(iterations);
 		
-		Vector2 posed = TrajectoryHelper.Iterate(prevPlanet.GetPosition(), lastSize, srize, tAngle.InverseAbs(), 13.2f, -19.6f, tDist, (lastSize * spacing), (srize * spacing), iterations, _t);
+		Vector2 position = TrajectoryHelper.Iterate(prevPlanet.GetPosition(), lastSize, size, tAngle.InverseAbs(), 13.2f, -19.6f, tDist, (lastSize * spacing), (size * spacing), iterations, _t);
 
 		// Create planet with new trajectory
-		Planet planet = new Planet(posed, srize, tSpeed, RandomSprite());
+		Planet planet = new Planet(position, size, tSpeed, RandomSprite());
 		planet.GetTransform().SetParent( GameObject.Find("_Planet Holder").transform );
 		
 		_t.SetStart(prevPlanet);

@@ -7,6 +7,6 @@ public struct Constraints {
     public float maxDist;
     public float minAngle;
     public float maxAngle;
-    public int mincap;
+    public int minCap;
     public int maxCap;
 }
