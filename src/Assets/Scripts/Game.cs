@@ -50,7 +50,7 @@ public class Game : MonoBehaviour {
         }
     }
 
-    bool tmpDead;
+    bool deathHandled;
 
     Vector3 StartPosition { get { return new Vector3(0, 3.5f, -0.001f); } }
 
@@ -58,12 +58,11 @@ public class Game : MonoBehaviour {
 
     public Vector2 AtomsTweenTarget {
         get {
-            Vector2 pos = Camera.main.ScreenToWorldPoint(GameObject.Find( "Atoms_Counter_Img" ).transform.position);
-            return pos;
+            return Camera.main.ScreenToWorldPoint(GameObject.Find( "Atoms_Counter_Img" ).transform.position);
         }
     }
 
-    public System.Boolean _IsRunning { get; set; }
+    public bool _IsRunning { get; set; }
 
     public Bank _Bank { get; set; }
 
@@ -124,7 +123,7 @@ public class Game : MonoBehaviour {
 
         _IsRunning = true;
         paused = false;
-        tmpDead = false;
+        deathHandled = false;
 
         planetManager.Init(player);
 
@@ -143,9 +142,9 @@ public class Game : MonoBehaviour {
         }
 
         if ( IsDead() ) {
-            if ( !tmpDead ) {
+            if ( !deathHandled ) {
                 Die();
-                tmpDead = true;
+                deathHandled = true;
             }
             return;
         }
@@ -154,9 +153,7 @@ public class Game : MonoBehaviour {
         
         metersTraveled = Mathf.RoundToInt(StartPosition.x + player.transform.position.x);
         
-        string formattedString = metersTraveled.ToString("D4");
-        
-        visuals.MetersText.text = formattedString + " m";
+        visuals.MetersText.text = metersTraveled.ToString("D4") + " m";
 
         DoCameraEveryFrame ();
     }
@@ -289,14 +286,13 @@ public class Game : MonoBehaviour {
 
     void UpdateGoals() {
         for ( int a = 0; a < 3; a++ ) {
-            Text e = GameObject.Find( "Goal_Description_" + (a+1) ).GetComponent<Text>();
-            e.text = _ActiveAchievements[a].Message;
+            Text goalText = GameObject.Find( "Goal_Description_" + (a+1) ).GetComponent<Text>();
+            goalText.text = _ActiveAchievements[a].Message;
         }
     }
 
     IEnumerator AchievmentAnimation( RectTransform _ARect, Vector2 to, Vector2 from ) {
-        Tween a = _ARect.DOMove(to, 0.5f);
-        yield return a.WaitForCompletion();
+        yield return _ARect.DOMove(to, 0.5f).WaitForCompletion();
         yield return new WaitForSeconds(1);
         _ARect.DOMove(from, 0.5f);
     }
@@ -358,8 +354,8 @@ public class Game : MonoBehaviour {
         StartCoroutine( AnimateCamera(0.3f, Targets) );
 
         if ( UnityEngine.Random.value > 0.3f ) {
-            Vector2 vpp = Camera.main.ViewportToWorldPoint(new Vector2(UnityEngine.Random.Range(0.6f, 1.6f), UnityEngine.Random.Range(0.2f, 0.8f)));
-            Instantiate(visuals.ShootingStar, vpp, Quaternion.identity);
+            Vector2 starPosition = Camera.main.ViewportToWorldPoint(new Vector2(UnityEngine.Random.Range(0.6f, 1.6f), UnityEngine.Random.Range(0.2f, 0.8f)));
+            Instantiate(visuals.ShootingStar, starPosition, Quaternion.identity);
         }
     }
 
@@ -395,14 +391,11 @@ public class Game : MonoBehaviour {
     }
 
     void SaveActiveAchievements() {
-        string Achievements = SaveUtils.ObjectToStr<List<Achievement>>(_ActiveAchievements);
-        PlayerPrefs.SetString("_ActiveAchievements", Achievements);
+        PlayerPrefs.SetString("_ActiveAchievements", SaveUtils.ObjectToStr(_ActiveAchievements));
     }
 
     List<Achievement> LoadActiveAchievements() {
-        string Data = PlayerPrefs.GetString("_ActiveAchievements");
-        List<Achievement> Achievements = SaveUtils.StrToObject<List<Achievement>>(Data);
-        return Achievements;
+        return SaveUtils.StrToObject<List<Achievement>>(PlayerPrefs.GetString("_ActiveAchievements"));
     }
 
     public Planet GetCurrentPlanet() {
