@@ -124,7 +124,7 @@ public class InterfaceManager : MonoBehaviour {
     }
 
     public void ToggleMusic(){
-        bool play = Camera.main.audio.volume > 0 ? true : false;
+        bool play = Camera.main.audio.volume > 0;
 
         if(play){
             Camera.main.audio.Pause();

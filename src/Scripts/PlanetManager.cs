@@ -177,7 +177,7 @@ public class PlanetManager {
 			// Get likey hood of being a multiplier
 			int multiplier = Random.value > 0.8f ? 1 : 0;
 			
-			AtomType _type = (AtomType) (multiplier > 0.8f ? 1 : 0);
+			AtomType _type = (AtomType) multiplier;
 
 			_Atoms.Add(new Atom(3, new Vector2(position.x, position.y), 0.3f, atomPrefabs[multiplier], _type));
 		}

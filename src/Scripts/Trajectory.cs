@@ -14,7 +14,7 @@ public class Trajectory {
 		
 		for(int i = cap; i < _points.Length - cap; i++){
 			int multiplier = Random.value > 0.8f ? 1 : 0;
-			AtomType _type = (AtomType)(multiplier > 0.8f ? 1 : 0);
+			AtomType _type = (AtomType)multiplier;
             int points = multiplier > 0.8 ? 10 : 3;
 
 			tAtom.Add (new Atom(points, _points[i], 0.35f, _prefabs[multiplier], _type));

@@ -18,7 +18,7 @@ public class Atom
         myTransform = myGO.transform;
         if (!float.IsNaN(_position.x) && !float.IsNaN(_position.y))
         {
-            myTransform.position = (Vector3)_position;
+            myTransform.position = _position;
             myTransform.localScale = new Vector3(size, size, 1);
             myTransform.SetParent(GameObject.Find("_Atom Holder").transform);
             myTransform.Rotate(0, 0, Random.Range(0.0f, 360.0f));

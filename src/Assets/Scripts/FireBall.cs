@@ -35,8 +35,8 @@ public class FireBall : MonoBehaviour
     {
         pingPong = !pingPong;
         target = pingPong
-            ? (Vector2) start
-            : (Vector2) end;
+            ? start
+            : end;
     }
 
     void FixedUpdate()
@@ -47,7 +47,7 @@ public class FireBall : MonoBehaviour
             10*Time.deltaTime);
 
         transform.position = Vector2.Lerp(transform.position, target, Time.deltaTime*speed);
-        if (Vector2.Distance((Vector2)transform.position, target) < 0.5f)
+        if (Vector2.Distance(transform.position, target) < 0.5f)
         {
             Flip();
         }

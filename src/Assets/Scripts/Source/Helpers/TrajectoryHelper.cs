@@ -20,7 +20,7 @@ public static class TrajectoryHelper {
 
         float stopT = CalculateStopT(initialPosition, planetEasePosition, -planetVelocity.normalized, radius1 + space1, planetVelocity);
         for (int i = 0; i < iterations; i++) {
-            float time = (float)i / (float)(iterations - 1);
+            float time = (float)i / (iterations - 1);
             float t = Mathf.Lerp(startT, stopT, time);
             Vector3 position = DerivePosition(initialPosition, velocity, acceleration, t);
             callback(i, position);
@@ -46,7 +46,7 @@ public static class TrajectoryHelper {
         float stopT = CalculateStopT(initialPosition, planetEasePosition, -planetVelocity.normalized, radius1 + space1, planetVelocity);
 
         for (int i = 0; i < iterations; i++) {
-            float time = (float)i / (float)(iterations - 1);
+            float time = (float)i / (iterations - 1);
             float t = Mathf.Lerp(startT, stopT, time);
             Vector3 position = DerivePosition(initialPosition, velocity, acceleration, t);
             _t.AddPoint(i, position);

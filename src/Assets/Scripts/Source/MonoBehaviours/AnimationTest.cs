@@ -52,6 +52,6 @@ public class AnimationTest : MonoBehaviour {
             currentAnimation = CurrentAnimation.land;
         }
 
-        isPlaying = _Animator.GetCurrentAnimatorStateInfo(0).normalizedTime <= .99f ? true : false;
+        isPlaying = _Animator.GetCurrentAnimatorStateInfo(0).normalizedTime <= .99f;
 	}
 }
