@@ -10,11 +10,11 @@ public class Atom
     private AtomType _AtomType;
     private float speed;
 
-    public Atom(int _value, Vector2 _position, float size, GameObject _a,  AtomType _atomT)
+    public Atom(int _value, Vector2 _position, float size, GameObject _prefab,  AtomType _atomType)
     {
         myGO = new GameObject("Atom_");
-        myGO.AddComponent<SpriteRenderer>().sprite = _a.GetComponent<SpriteRenderer>().sprite;
-        myGO.AddComponent<Animator>().runtimeAnimatorController = _a.GetComponent<Animator>().runtimeAnimatorController;
+        myGO.AddComponent<SpriteRenderer>().sprite = _prefab.GetComponent<SpriteRenderer>().sprite;
+        myGO.AddComponent<Animator>().runtimeAnimatorController = _prefab.GetComponent<Animator>().runtimeAnimatorController;
         myTransform = myGO.transform;
         if (!float.IsNaN(_position.x) && !float.IsNaN(_position.y))
         {
@@ -22,7 +22,7 @@ public class Atom
             myTransform.localScale = new Vector3(size, size, 1);
             myTransform.SetParent(GameObject.Find("_Atom Holder").transform);
             myTransform.Rotate(0, 0, Random.Range(0.0f, 360.0f));
-            _AtomType = _atomT;
+            _AtomType = _atomType;
             value = _value;
         }
         speed = Random.Range(-20.0f, 20.0f);
