@@ -132,7 +132,7 @@ public class PlanetManager {
 		float tAngle = Random.Range(constraints.minAngle, constraints.maxAngle);
 		float tDist = Random.Range (constraints.minDist, constraints.maxDist);
 		
-		float tSpeed = (Random.Range(constraints.minSpeed, constraints.maxSpeed));
+		float tSpeed = Random.Range(constraints.minSpeed, constraints.maxSpeed);
 		Trajectory _t = new Trajectory(iterations);
 		
 		Vector2 position = TrajectoryHelper.Iterate(prevPlanet.GetPosition(), lastSize, size, tAngle.InverseAbs(), 13.2f, -19.6f, tDist, (lastSize * spacing), (size * spacing), iterations, _t);

@@ -7,7 +7,7 @@ public static class TrajectoryHelper {
         Vector3 normal = Quaternion.Euler(0, 0, angle0) * Vector3.up;
         Vector3 velocity = normal * speed;
 
-        Vector3 initialPosition = planet0 + (normal * (radius0));
+        Vector3 initialPosition = planet0 + normal * radius0;
 
         Vector3 acceleration = Vector3.up * gravity;
 
@@ -32,7 +32,7 @@ public static class TrajectoryHelper {
         Vector3 normal = Quaternion.Euler(0, 0, angle0) * Vector3.up;
         Vector3 velocity = normal * speed;
 
-        Vector3 initialPosition = planet0 + (normal * (radius0));
+        Vector3 initialPosition = planet0 + normal * radius0;
 
         Vector3 acceleration = Vector3.up * gravity;
 
@@ -71,14 +71,14 @@ public static class TrajectoryHelper {
         float a = x / velocity.x;
 
         float b1 = -velocity.y + Mathf.Sqrt(Mathf.Pow(velocity.y, 2) - 4 * (y * gravity * 0.5f));
-        float b2 = (2 * gravity * (0.5f));
+        float b2 = 2 * gravity * 0.5f;
         float b = b1 / b2;
 
         return Mathf.Max(a, b);
     }
 
     static float CalculateStopT(Vector3 initialPosition, Vector3 planetOrigin, Vector3 normal, float space1, Vector3 velocity) {
-        Vector3 stopPoint = planetOrigin + (normal * (space1));
+        Vector3 stopPoint = planetOrigin + normal * space1;
         float x = stopPoint.x - initialPosition.x;
         float time = x / velocity.x;
         return time;
